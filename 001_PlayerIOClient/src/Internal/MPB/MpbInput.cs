@@ -1,0 +1,70 @@
+using System.IO;
+
+namespace PlayerIOClient.Internal.MPB
+{
+	internal class MpbInput
+	{
+		private const int TagTypeBits = 3;
+		private const uint TagTypeMask = (1U << TagTypeBits) - 1;
+		
+		//Input decoder
+		private readonly StreamMpbInputDecoder input;
+		
+		//Recursion limit
+		private int recursionDepth = 0;
+		private int recursionLimit = 100;
+		
+		
+		//Constructor:
+		//************
+		
+		public MpbInput(Stream input)
+		{
+			this.input = StreamMpbInputDecoder.CreateInstance(input);
+		}
+		
+		
+		//Methods:
+		//********
+		
+		public bool ReadHeader(out int fieldNumber, out WireType wireType)
+		{
+			uint tag = input.ReadTag();
+			// A zero tag is never a valid field, so it is reported as no further header.
+			if (tag != 0)
+			{
+				// The low three bits of a tag hold the wire type and the rest the field number;
+				// tag 26 gives field 3, LengthDelimited.
+				fieldNumber = (int)tag >> TagTypeBits;
+				wireType = (WireType)(tag & TagTypeMask);
+				return true;
+			}
+			else
+			{
+				fieldNumber = 0;
+				wireType = WireType.Varint;
+				return false;
+			}
+		}
+		
+		public void Skip(int fieldNumber, WireType wireType)
+		{
+			input.SkipField(WireFormat.MakeTag(fieldNumber, wireType));
+		}
+		
+		public int ReadInt32()
+		{
+			return input.ReadInt32();
+		}
+		
+		public bool ReadBool()
+		{
+			return input.ReadBool();
+		}
+		
+		public string ReadString()
+		{
+			return input.ReadString();
+		}
+	}
+}

@@ -1,0 +1,788 @@
+using System;
+using System.Text;
+using System.IO;
+using System.Collections.Generic;
+using System.Collections;
+
+using PlayerIOClient.Internal.MPB;
+
+using UnityEngine;
+
+namespace PlayerIOClient.Internal
+{
+    /// <summary>
+    /// Base of the request transport: the fixed argument and reply messages plus shared helpers for
+    /// the calls made over it.
+    /// </summary>
+    internal abstract class identifier5
+    {
+        /// <summary>
+        /// Sends the request numbered methodId and later calls success with the parsed reply or
+        /// error with a parsed failure; either callback may be null.
+        /// </summary>
+        public abstract void Call<A, O, E>(int methodId, A args, Callback<O> success, Callback<E> error) where A : identifier576, new() where O : identifier576, new() where E : Exception;
+        public abstract void SetToken(string token);
+
+        protected identifier5()
+        {
+        }		
+
+        public void Connect(string gameId, string connectionId, string userId, string auth, string partnerId, Callback<identifier12> onSuccess, Callback<PlayerIOError> onError)
+        {
+		    // Method id 10 names the connect operation in the request path; the five strings go
+		    // into fields 1 to 5 of the request message.
+		    Call(10, new identifier6 {
+                identifier7 = gameId, identifier8 = connectionId, identifier9 = userId, identifier10 = auth, identifier11 = partnerId
+            }, onSuccess == null ? null : new Callback<identifier12>(delegate(identifier12 returnValue) {				
+                onSuccess(returnValue);
+            }), onError);
+        }
+
+        /// <summary>
+        /// Picks the message layout from the requested exception type: registration errors carry
+        /// extra per-field messages, general errors only a code and a text.
+        /// </summary>
+        public static  E GetError<E>(Stream errorStream) where E : Exception
+        {		
+            if (typeof(E) == typeof(PlayerIOError))
+        	{
+                identifier18 e = identifier603.Deserialize<identifier18>(errorStream);
+            	return new PlayerIOError((ErrorCode)e.identifier19, e.identifier20) as E;
+        	}					
+            if (typeof(E) == typeof(PlayerIORegistrationError))
+            {
+                identifier59 e = identifier603.Deserialize<identifier59>(errorStream);
+                return new PlayerIORegistrationError((ErrorCode)e.identifier60, e.identifier61, e.identifier62, e.identifier63, e.identifier64, e.identifier65) as E;
+            }					
+        	// For any other exception type the as-cast returns null unless E is Exception itself,
+        	// so the caller may receive null.
+        	return new Exception("Unexpected error type: " + typeof(E)) as E;
+        }
+
+        /// <summary>
+        /// Reply to a connect request: the session token, the user id, a branding flag, a redirect
+        /// map and a partner id, in fields 1 to 5.
+        /// </summary>
+        public class identifier12 : identifier576
+        {
+        		
+        	private object cachedSizeId;
+        	
+            private int cachedSize;
+
+            private string token;
+            private string userId;
+            private bool showBranding;
+            private string gameFSRedirectMap;
+            private string partnerId;
+        	
+            public identifier12()
+            {
+            }
+		
+        	
+            public string identifier13 { 
+            	get { return token; }
+            	set { token = value; }
+            }
+            
+            public string identifier14 { 
+            	get { return userId; }
+            	set { userId = value; }
+            }
+            
+            public bool identifier15 { 
+            	get { return showBranding; }
+            	set { showBranding = value; }
+            }
+            
+            public string identifier16 { 
+            	get { return gameFSRedirectMap; }
+            	set { gameFSRedirectMap = value; }
+            }
+            
+            public string identifier17 { 
+            	get { return partnerId; }
+            	set { partnerId = value; }
+            }
+        	
+            /// <summary>
+            /// Fields holding null or false are left out, so a reader sees them as unset and keeps
+            /// its defaults.
+            /// </summary>
+            public  void Serialize(identifier602 writer, object sizeCacheId) {
+         
+        	    if (identifier13 != null) {
+        		    writer.WriteTag(1, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier13);
+        	    }
+        	    if (identifier14 != null) {
+        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier14);
+        	    }
+        	    if (identifier15 != false) {
+        		    writer.WriteTag(3, identifier580.Varint);		
+        		    writer.WriteBool(identifier15);
+        	    }
+        	    if (identifier16 != null) {
+        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier16);
+        	    }		
+        	    if (identifier17 != null) {
+        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier17);
+        	    }
+        	
+            }
+        	
+            public void Deserialize(identifier600 reader) {
+        		
+        		    int num;
+        		    identifier580 wireType;
+        		    // Reads field headers until the stream is used up. Known field numbers must
+        		    // arrive with the expected wire type or reading stops with an exception;
+        		    // unknown numbers are skipped, so newer fields from the server do not break
+        		    // older clients.
+        		    while (reader.ReadHeader(out num, out wireType)) {
+        			    switch (num) {
+        				    case 1:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier13 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(1, "Token");
+                                }
+                            break;
+        				    case 2:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier14 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(2, "UserId");
+                                }
+                            break;
+        				    case 3:				
+        				        if (wireType == identifier580.Varint) {				
+        				            identifier15 = reader.ReadBool();
+        				        } else {
+                                    throw new identifier595.identifier596(3, "ShowBranding");
+                                }
+                            break;
+        				    case 4:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier16 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(4, "GameFSRedirectMap");
+                                }
+                            break;
+        				    case 5:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier17 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(5, "PartnerId");
+                                }
+                            break;
+        				    default:				
+        				        reader.Skip(num, wireType); 
+                            break;
+        			    }
+        		    }
+        		
+            }
+        	
+            /// <summary>
+            /// The size is cached against the identity of sizeCacheId. Passing the same object
+            /// again returns the old value even if a field changed since, so a new id is needed
+            /// after any change.
+            /// </summary>
+            public int CalculateSize(object sizeCacheId) {
+        		
+        		if (cachedSizeId == sizeCacheId) {
+        			return cachedSize;				
+        		}
+        		
+        		int num = 0;
+        		if (identifier13 != null) {
+        			num += identifier601.GetTagSize(1)+ identifier601.GetStringSize(identifier13);
+        		} 
+        		if (identifier14 != null) {
+        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier14);
+        		} 
+        		if (identifier15 != false) {
+        			// For example, a token of 3 ASCII characters costs a one-byte tag plus one
+        			// length byte plus 3 bytes, 5 bytes in all, if GetStringSize counts the length
+        			// prefix.
+        			num += identifier601.GetTagSize(3)+ identifier601.GetBoolSize(identifier15);
+        		} 
+        		if (identifier16 != null) {
+        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier16);
+        		} 
+        		if (identifier17 != null) {
+        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier17);
+        		}			
+        		
+        		this.cachedSizeId = sizeCacheId;
+        		this.cachedSize =  num;
+        		return num;
+        	
+            }
+        }
+
+        /// <summary>
+        /// General error reply: a numeric code in field 1 and a text in field 2. A code of 0 is
+        /// never written and reads back as the default 0.
+        /// </summary>
+        public class identifier18 : identifier576
+        {
+        		
+        	private object cachedSizeId;
+        	
+            private int cachedSize;
+
+            private int errorCode;
+            private string message;
+        	
+            public identifier18()
+            {
+            }
+		
+        	
+            public int identifier19 { 
+            	get { return errorCode; }
+            	set { errorCode = value; }
+            }
+            
+            public string identifier20 { 
+            	get { return message; }
+            	set { message = value; }
+            }
+        	
+            public  void Serialize(identifier602 writer, object sizeCacheId) {
+         
+        	    if (identifier19 != 0) {
+        		    writer.WriteTag(1, identifier580.Varint);		
+        		    writer.WriteInt32(identifier19);
+        	    }
+        	    if (identifier20 != null) {
+        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier20);
+        	    }
+        	
+            }
+        	
+            public void Deserialize(identifier600 reader) {
+        		
+        		    int num;
+        		    identifier580 wireType;
+        		    while (reader.ReadHeader(out num, out wireType)) {
+        			    switch (num) {
+        				    case 1:				
+        				        if (wireType == identifier580.Varint) {				
+        				            identifier19 = reader.ReadInt32();
+        				        } else {
+                                    throw new identifier595.identifier596(1, "ErrorCode");
+                                }
+                            break;
+        				    case 2:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier20 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(2, "Message");
+                                }
+                            break;
+        				    default:				
+        				        reader.Skip(num, wireType); 
+                            break;
+        			    }
+        		    }
+        		
+            }
+        	
+            public int CalculateSize(object sizeCacheId) {
+        		
+        		if (cachedSizeId == sizeCacheId) {
+        			return cachedSize;				
+        		}
+        		
+        		int num = 0;
+        		if (identifier19 != 0) {
+        			num += identifier601.GetTagSize(1)+ identifier601.GetInt32Size(identifier19);
+        		} 
+        		if (identifier20 != null) {
+        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier20);
+        		}			
+        		
+        		this.cachedSizeId = sizeCacheId;
+        		this.cachedSize =  num;
+        		return num;
+        	
+            }
+        }
+
+        /// <summary>
+        /// Transport that posts every request over HTTP to endpointUrl and keeps the session token
+        /// between calls.
+        /// </summary>
+        public class identifier414 : identifier5
+        {
+
+            string endpointUrl;
+
+            Hashtable headers;
+
+            public identifier414(string endpointUrl)
+            {
+                this.endpointUrl = endpointUrl;
+            }
+
+            public override void SetToken(string token)
+            {
+                // A new table replaces the old one, so this header is the only one sent. Before
+                // the first call to SetToken, headers is null and requests go out with no custom
+                // headers.
+                headers = new Hashtable
+                {
+                    { "playertoken", token }
+                };
+            }
+
+            WWW getRequest<A>(int method, identifier576 args)
+            {
+                try
+                {
+                    var serializedArgs = identifier603.Serialize(args);
+                    // The method id becomes the last path segment, for example "/10" for Connect.
+                    // An empty serialized body is replaced by one zero byte, so the request still
+                    // carries a body of one byte instead of none.
+                    var www = new WWW(endpointUrl + "/" + method, serializedArgs.Length > 0 ? serializedArgs : new byte[] { 0 }, headers);
+                    return www;
+
+                }
+                catch(Exception e)
+                {
+                    // Logs serialization or request-building failures before rethrowing, because
+                    // the exception is raised inside the coroutine started by Call.
+                    UnityEngine.Debug.LogError(e.ToString());
+                    throw;
+                }
+            }
+
+            public override void Call<A, O, E>(int method, A args, Callback<O> success, Callback<E> error)
+            {
+                // Requests run as coroutines on PlayerIO.owner, so that object has to exist first;
+                // without it the call fails at once instead of being queued.
+                if (PlayerIO.owner == null)
+                {
+                    throw new PlayerIOError(ErrorCode.GeneralError, "You have to call PlayerIO.UnityInit(..) before you can call any of the other methods.");
+                }
+                // Call returns at once; success or error runs later, on Unity's main thread, when
+                // the coroutine finishes.
+                PlayerIO.owner.StartCoroutine(call<A, O, E>(method, args, success, error));
+            }
+
+            IEnumerator call<A, O, E> (int method, A args, Callback<O> success, Callback<E> error) where A : identifier576, new() where O : identifier576, new() where E : Exception 
+            {
+                WWW www = getRequest<A>(method, args);
+
+                // The coroutine resumes here once the web request has finished, whether it
+                // succeeded or failed.
+                yield return www;
+                try
+                {
+                    // A transport failure never reaches the reply parser; it is reported as a
+                    // GeneralError carrying the text of the web error.
+                    if (www.error == null)
+                    {
+                        using (var response = new MemoryStream(www.bytes))
+                        {
+                            if (readHeader(response))
+                            {
+                                if (success != null)
+                                {
+                                    success(identifier603.Deserialize<O>(response));
+                                }
+                            }
+                            else
+                            {
+                                if (error != null)
+                                {
+                                    error(GetError<E>(response));
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        if (error != null)
+                        {
+                            // The cast yields null when E is not PlayerIOError, so such a callback
+                            // receives null instead of an exception.
+                            error(new PlayerIOError(ErrorCode.GeneralError, www.error) as E);
+                        }
+                        else
+                        {
+                            // With no error callback, a transport failure is only logged, never
+                            // thrown, since nothing up the coroutine could catch it.
+                            UnityEngine.Debug.LogError(new PlayerIOError(ErrorCode.GeneralError, www.error));
+                        }
+                    
+                    }
+                    
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogError(e.ToString());
+
+                }
+            }
+
+
+            bool readHeader(Stream responseStream)
+            {
+                // A reply starts with a flag byte; only the value 1 means a length-prefixed
+                // session token follows. A reply with no bytes reads -1 here and counts as having
+                // no token.
+                bool authHeader = (responseStream.ReadByte() == 1);
+                if (authHeader)
+                {
+                    // The token length is two bytes, high byte first, so a token is at most 65535
+                    // bytes; for bytes 0x01 0x2C the size is 256 + 44 = 300.
+                    ushort size = (ushort)((responseStream.ReadByte() << 8) | responseStream.ReadByte());
+                    byte[] newToken = new byte[size];
+                    // A single Read may return fewer bytes than asked for; the count it returns is
+                    // not checked, so any unfilled tail of the buffer stays zero and is decoded
+                    // with the rest.
+                    responseStream.Read(newToken, 0, newToken.Length);
+                    // Every reply that carries the leading flag byte 1 replaces the stored token,
+                    // and with it all headers, so later requests send the newest token.
+                    SetToken(Encoding.UTF8.GetString(newToken, 0, newToken.Length));
+                }
+                // After the optional token block comes one status byte: 1 means the rest of the
+                // stream is the expected result message, anything else means it is an error
+                // message for GetError.
+                return responseStream.ReadByte() == 1;
+            }
+
+        }
+
+        /// <summary>
+        /// Registration error reply: code and message as in the general error, plus separate
+        /// messages for username, password, email and captcha in fields 3 to 6.
+        /// </summary>
+        public class identifier59 : identifier576
+        {
+        		
+        	private object cachedSizeId;
+        	
+            private int cachedSize;
+
+            private int errorCode;
+            private string message;
+            private string usernameError;
+            private string passwordError;
+            private string emailError;
+            private string captchaError;
+        	
+            public identifier59()
+            {
+            }
+		
+        	
+            public int identifier60 { 
+            	get { return errorCode; }
+            	set { errorCode = value; }
+            }
+            
+            public string identifier61 { 
+            	get { return message; }
+            	set { message = value; }
+            }
+            
+            public string identifier62 { 
+            	get { return usernameError; }
+            	set { usernameError = value; }
+            }
+            
+            public string identifier63 { 
+            	get { return passwordError; }
+            	set { passwordError = value; }
+            }
+            
+            public string identifier64 { 
+            	get { return emailError; }
+            	set { emailError = value; }
+            }
+            
+            public string identifier65 { 
+            	get { return captchaError; }
+            	set { captchaError = value; }
+            }
+        	
+            public  void Serialize(identifier602 writer, object sizeCacheId) {
+         
+        	    if (identifier60 != 0) {
+        		    writer.WriteTag(1, identifier580.Varint);		
+        		    writer.WriteInt32(identifier60);
+        	    }
+        	    if (identifier61 != null) {
+        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier61);
+        	    }
+        	    if (identifier62 != null) {
+        		    writer.WriteTag(3, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier62);
+        	    }		
+        	    if (identifier63 != null) {
+        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier63);
+        	    }		
+        	    if (identifier64 != null) {
+        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier64);
+        	    }		
+        	    if (identifier65 != null) {
+        		    writer.WriteTag(6, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier65);
+        	    }
+        	
+            }
+        	
+            public void Deserialize(identifier600 reader) {
+        		
+        		    int num;
+        		    identifier580 wireType;
+        		    while (reader.ReadHeader(out num, out wireType)) {
+        			    switch (num) {
+        				    case 1:				
+        				        if (wireType == identifier580.Varint) {				
+        				            identifier60 = reader.ReadInt32();
+        				        } else {
+                                    throw new identifier595.identifier596(1, "ErrorCode");
+                                }
+                            break;
+        				    case 2:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier61 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(2, "Message");
+                                }
+                            break;
+        				    case 3:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier62 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(3, "UsernameError");
+                                }
+                            break;
+        				    case 4:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier63 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(4, "PasswordError");
+                                }
+                            break;
+        				    case 5:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier64 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(5, "EmailError");
+                                }
+                            break;
+        				    case 6:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier65 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(6, "CaptchaError");
+                                }
+                            break;
+        				    default:				
+        				        reader.Skip(num, wireType); 
+                            break;
+        			    }
+        		    }
+        		
+            }
+        	
+            public int CalculateSize(object sizeCacheId) {
+        		
+        		if (cachedSizeId == sizeCacheId) {
+        			return cachedSize;				
+        		}
+        		
+        		int num = 0;
+        		if (identifier60 != 0) {
+        			num += identifier601.GetTagSize(1)+ identifier601.GetInt32Size(identifier60);
+        		} 
+        		if (identifier61 != null) {
+        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier61);
+        		} 
+        		if (identifier62 != null) {
+        			num += identifier601.GetTagSize(3)+ identifier601.GetStringSize(identifier62);
+        		} 
+        		if (identifier63 != null) {
+        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier63);
+        		} 
+        		if (identifier64 != null) {
+        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier64);
+        		} 
+        		if (identifier65 != null) {
+        			num += identifier601.GetTagSize(6)+ identifier601.GetStringSize(identifier65);
+        		}			
+        		
+        		this.cachedSizeId = sizeCacheId;
+        		this.cachedSize =  num;
+        		return num;
+        	
+            }
+        }
+
+        /// <summary>
+        /// Connect request: game id, connection id, user id, auth and partner id in fields 1 to 5;
+        /// a null string is never sent.
+        /// </summary>
+        public class identifier6 : identifier576
+        {
+        		
+        	private object cachedSizeId;
+        	
+            private int cachedSize;
+
+            private string gameId;
+            private string connectionId;
+            private string userId;
+            private string auth;
+            private string partnerId;
+        	
+            public identifier6()
+            {
+            }
+		
+        	
+            public string identifier7 { 
+            	get { return gameId; }
+            	set { gameId = value; }
+            }
+            
+            public string identifier8 { 
+            	get { return connectionId; }
+            	set { connectionId = value; }
+            }
+            
+            public string identifier9 { 
+            	get { return userId; }
+            	set { userId = value; }
+            }
+            
+            public string identifier10 { 
+            	get { return auth; }
+            	set { auth = value; }
+            }
+            
+            public string identifier11 { 
+            	get { return partnerId; }
+            	set { partnerId = value; }
+            }
+        	
+            public  void Serialize(identifier602 writer, object sizeCacheId) {
+         
+        	    if (identifier7 != null) {
+        		    writer.WriteTag(1, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier7);
+        	    }
+        	    if (identifier8 != null) {
+        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier8);
+        	    }
+        	    if (identifier9 != null) {
+        		    writer.WriteTag(3, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier9);
+        	    }
+        	    if (identifier10 != null) {
+        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier10);
+        	    }		
+        	    if (identifier11 != null) {
+        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteString(identifier11);
+        	    }
+        	
+            }
+        	
+            public void Deserialize(identifier600 reader) {
+        		
+        		    int num;
+        		    identifier580 wireType;
+        		    while (reader.ReadHeader(out num, out wireType)) {
+        			    switch (num) {
+        				    case 1:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier7 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(1, "GameId");
+                                }
+                            break;
+        				    case 2:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier8 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(2, "ConnectionId");
+                                }
+                            break;
+        				    case 3:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier9 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(3, "UserId");
+                                }
+                            break;
+        				    case 4:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier10 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(4, "Auth");
+                                }
+                            break;
+        				    case 5:				
+        				        if (wireType == identifier580.LengthDelimited) {				
+        				            identifier11 = reader.ReadString();
+        				        } else {
+                                    throw new identifier595.identifier596(5, "PartnerId");
+                                }
+                            break;
+        				    default:				
+        				        reader.Skip(num, wireType); 
+                            break;
+        			    }
+        		    }
+        		
+            }
+        	
+            public int CalculateSize(object sizeCacheId) {
+        		
+        		if (cachedSizeId == sizeCacheId) {
+        			return cachedSize;				
+        		}
+        		
+        		int num = 0;
+        		if (identifier7 != null) {
+        			num += identifier601.GetTagSize(1)+ identifier601.GetStringSize(identifier7);
+        		} 
+        		if (identifier8 != null) {
+        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier8);
+        		} 
+        		if (identifier9 != null) {
+        			num += identifier601.GetTagSize(3)+ identifier601.GetStringSize(identifier9);
+        		} 
+        		if (identifier10 != null) {
+        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier10);
+        		} 
+        		if (identifier11 != null) {
+        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier11);
+        		}			
+        		
+        		this.cachedSizeId = sizeCacheId;
+        		this.cachedSize =  num;
+        		return num;
+        	
+            }
+        }
+    }
+}
