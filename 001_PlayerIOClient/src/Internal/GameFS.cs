@@ -3,11 +3,11 @@ namespace PlayerIOClient.Internal {
 	using System.Collections.Generic;
 
 	class GameFS : PlayerIOClient.GameFS {
-        private ServiceChannel channel;
+        private identifier5 channel;
         private string gameId;
         private static Dictionary<string, UrlMap> urlMaps;
 
-        public GameFS(ServiceChannel channel, string gameId) {
+        public GameFS(identifier5 channel, string gameId) {
             this.channel = channel;
             this.gameId = gameId;
         }

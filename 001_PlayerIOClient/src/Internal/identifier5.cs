@@ -20,7 +20,7 @@ namespace PlayerIOClient.Internal
         /// Sends the request numbered methodId and later calls success with the parsed reply or
         /// error with a parsed failure; either callback may be null.
         /// </summary>
-        public abstract void Call<A, O, E>(int methodId, A args, Callback<O> success, Callback<E> error) where A : identifier576, new() where O : identifier576, new() where E : Exception;
+        public abstract void Call<A, O, E>(int methodId, A args, Callback<O> success, Callback<E> error) where A : IMpbMessage, new() where O : IMpbMessage, new() where E : Exception;
         public abstract void SetToken(string token);
 
         protected identifier5()
@@ -46,12 +46,12 @@ namespace PlayerIOClient.Internal
         {		
             if (typeof(E) == typeof(PlayerIOError))
         	{
-                identifier18 e = identifier603.Deserialize<identifier18>(errorStream);
+                identifier18 e = MpbSerializer.Deserialize<identifier18>(errorStream);
             	return new PlayerIOError((ErrorCode)e.identifier19, e.identifier20) as E;
         	}					
             if (typeof(E) == typeof(PlayerIORegistrationError))
             {
-                identifier59 e = identifier603.Deserialize<identifier59>(errorStream);
+                identifier59 e = MpbSerializer.Deserialize<identifier59>(errorStream);
                 return new PlayerIORegistrationError((ErrorCode)e.identifier60, e.identifier61, e.identifier62, e.identifier63, e.identifier64, e.identifier65) as E;
             }					
         	// For any other exception type the as-cast returns null unless E is Exception itself,
@@ -63,7 +63,7 @@ namespace PlayerIOClient.Internal
         /// Reply to a connect request: the session token, the user id, a branding flag, a redirect
         /// map and a partner id, in fields 1 to 5.
         /// </summary>
-        public class identifier12 : identifier576
+        public class identifier12 : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -110,35 +110,35 @@ namespace PlayerIOClient.Internal
             /// Fields holding null or false are left out, so a reader sees them as unset and keeps
             /// its defaults.
             /// </summary>
-            public  void Serialize(identifier602 writer, object sizeCacheId) {
+            public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
         	    if (identifier13 != null) {
-        		    writer.WriteTag(1, identifier580.LengthDelimited);		
+        		    writer.WriteTag(1, WireType.LengthDelimited);		
         		    writer.WriteString(identifier13);
         	    }
         	    if (identifier14 != null) {
-        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteTag(2, WireType.LengthDelimited);		
         		    writer.WriteString(identifier14);
         	    }
         	    if (identifier15 != false) {
-        		    writer.WriteTag(3, identifier580.Varint);		
+        		    writer.WriteTag(3, WireType.Varint);		
         		    writer.WriteBool(identifier15);
         	    }
         	    if (identifier16 != null) {
-        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteTag(4, WireType.LengthDelimited);		
         		    writer.WriteString(identifier16);
         	    }		
         	    if (identifier17 != null) {
-        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteTag(5, WireType.LengthDelimited);		
         		    writer.WriteString(identifier17);
         	    }
         	
             }
         	
-            public void Deserialize(identifier600 reader) {
+            public void Deserialize(MpbInput reader) {
         		
         		    int num;
-        		    identifier580 wireType;
+        		    WireType wireType;
         		    // Reads field headers until the stream is used up. Known field numbers must
         		    // arrive with the expected wire type or reading stops with an exception;
         		    // unknown numbers are skipped, so newer fields from the server do not break
@@ -146,38 +146,38 @@ namespace PlayerIOClient.Internal
         		    while (reader.ReadHeader(out num, out wireType)) {
         			    switch (num) {
         				    case 1:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier13 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(1, "Token");
+                                    throw new MpbException.WrongWireTypeException(1, "Token");
                                 }
                             break;
         				    case 2:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier14 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(2, "UserId");
+                                    throw new MpbException.WrongWireTypeException(2, "UserId");
                                 }
                             break;
         				    case 3:				
-        				        if (wireType == identifier580.Varint) {				
+        				        if (wireType == WireType.Varint) {				
         				            identifier15 = reader.ReadBool();
         				        } else {
-                                    throw new identifier595.identifier596(3, "ShowBranding");
+                                    throw new MpbException.WrongWireTypeException(3, "ShowBranding");
                                 }
                             break;
         				    case 4:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier16 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(4, "GameFSRedirectMap");
+                                    throw new MpbException.WrongWireTypeException(4, "GameFSRedirectMap");
                                 }
                             break;
         				    case 5:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier17 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(5, "PartnerId");
+                                    throw new MpbException.WrongWireTypeException(5, "PartnerId");
                                 }
                             break;
         				    default:				
@@ -201,22 +201,22 @@ namespace PlayerIOClient.Internal
         		
         		int num = 0;
         		if (identifier13 != null) {
-        			num += identifier601.GetTagSize(1)+ identifier601.GetStringSize(identifier13);
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(identifier13);
         		} 
         		if (identifier14 != null) {
-        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier14);
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier14);
         		} 
         		if (identifier15 != false) {
         			// For example, a token of 3 ASCII characters costs a one-byte tag plus one
         			// length byte plus 3 bytes, 5 bytes in all, if GetStringSize counts the length
         			// prefix.
-        			num += identifier601.GetTagSize(3)+ identifier601.GetBoolSize(identifier15);
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetBoolSize(identifier15);
         		} 
         		if (identifier16 != null) {
-        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier16);
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier16);
         		} 
         		if (identifier17 != null) {
-        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier17);
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier17);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -230,7 +230,7 @@ namespace PlayerIOClient.Internal
         /// General error reply: a numeric code in field 1 and a text in field 2. A code of 0 is
         /// never written and reads back as the default 0.
         /// </summary>
-        public class identifier18 : identifier576
+        public class identifier18 : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -255,37 +255,37 @@ namespace PlayerIOClient.Internal
             	set { message = value; }
             }
         	
-            public  void Serialize(identifier602 writer, object sizeCacheId) {
+            public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
         	    if (identifier19 != 0) {
-        		    writer.WriteTag(1, identifier580.Varint);		
+        		    writer.WriteTag(1, WireType.Varint);		
         		    writer.WriteInt32(identifier19);
         	    }
         	    if (identifier20 != null) {
-        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteTag(2, WireType.LengthDelimited);		
         		    writer.WriteString(identifier20);
         	    }
         	
             }
         	
-            public void Deserialize(identifier600 reader) {
+            public void Deserialize(MpbInput reader) {
         		
         		    int num;
-        		    identifier580 wireType;
+        		    WireType wireType;
         		    while (reader.ReadHeader(out num, out wireType)) {
         			    switch (num) {
         				    case 1:				
-        				        if (wireType == identifier580.Varint) {				
+        				        if (wireType == WireType.Varint) {				
         				            identifier19 = reader.ReadInt32();
         				        } else {
-                                    throw new identifier595.identifier596(1, "ErrorCode");
+                                    throw new MpbException.WrongWireTypeException(1, "ErrorCode");
                                 }
                             break;
         				    case 2:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier20 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(2, "Message");
+                                    throw new MpbException.WrongWireTypeException(2, "Message");
                                 }
                             break;
         				    default:				
@@ -304,10 +304,10 @@ namespace PlayerIOClient.Internal
         		
         		int num = 0;
         		if (identifier19 != 0) {
-        			num += identifier601.GetTagSize(1)+ identifier601.GetInt32Size(identifier19);
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(identifier19);
         		} 
         		if (identifier20 != null) {
-        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier20);
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier20);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -344,11 +344,11 @@ namespace PlayerIOClient.Internal
                 };
             }
 
-            WWW getRequest<A>(int method, identifier576 args)
+            WWW getRequest<A>(int method, IMpbMessage args)
             {
                 try
                 {
-                    var serializedArgs = identifier603.Serialize(args);
+                    var serializedArgs = MpbSerializer.Serialize(args);
                     // The method id becomes the last path segment, for example "/10" for Connect.
                     // An empty serialized body is replaced by one zero byte, so the request still
                     // carries a body of one byte instead of none.
@@ -378,7 +378,7 @@ namespace PlayerIOClient.Internal
                 PlayerIO.owner.StartCoroutine(call<A, O, E>(method, args, success, error));
             }
 
-            IEnumerator call<A, O, E> (int method, A args, Callback<O> success, Callback<E> error) where A : identifier576, new() where O : identifier576, new() where E : Exception 
+            IEnumerator call<A, O, E> (int method, A args, Callback<O> success, Callback<E> error) where A : IMpbMessage, new() where O : IMpbMessage, new() where E : Exception 
             {
                 WWW www = getRequest<A>(method, args);
 
@@ -397,7 +397,7 @@ namespace PlayerIOClient.Internal
                             {
                                 if (success != null)
                                 {
-                                    success(identifier603.Deserialize<O>(response));
+                                    success(MpbSerializer.Deserialize<O>(response));
                                 }
                             }
                             else
@@ -467,7 +467,7 @@ namespace PlayerIOClient.Internal
         /// Registration error reply: code and message as in the general error, plus separate
         /// messages for username, password, email and captcha in fields 3 to 6.
         /// </summary>
-        public class identifier59 : identifier576
+        public class identifier59 : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -516,81 +516,81 @@ namespace PlayerIOClient.Internal
             	set { captchaError = value; }
             }
         	
-            public  void Serialize(identifier602 writer, object sizeCacheId) {
+            public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
         	    if (identifier60 != 0) {
-        		    writer.WriteTag(1, identifier580.Varint);		
+        		    writer.WriteTag(1, WireType.Varint);		
         		    writer.WriteInt32(identifier60);
         	    }
         	    if (identifier61 != null) {
-        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteTag(2, WireType.LengthDelimited);		
         		    writer.WriteString(identifier61);
         	    }
         	    if (identifier62 != null) {
-        		    writer.WriteTag(3, identifier580.LengthDelimited);		
+        		    writer.WriteTag(3, WireType.LengthDelimited);		
         		    writer.WriteString(identifier62);
         	    }		
         	    if (identifier63 != null) {
-        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteTag(4, WireType.LengthDelimited);		
         		    writer.WriteString(identifier63);
         	    }		
         	    if (identifier64 != null) {
-        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteTag(5, WireType.LengthDelimited);		
         		    writer.WriteString(identifier64);
         	    }		
         	    if (identifier65 != null) {
-        		    writer.WriteTag(6, identifier580.LengthDelimited);		
+        		    writer.WriteTag(6, WireType.LengthDelimited);		
         		    writer.WriteString(identifier65);
         	    }
         	
             }
         	
-            public void Deserialize(identifier600 reader) {
+            public void Deserialize(MpbInput reader) {
         		
         		    int num;
-        		    identifier580 wireType;
+        		    WireType wireType;
         		    while (reader.ReadHeader(out num, out wireType)) {
         			    switch (num) {
         				    case 1:				
-        				        if (wireType == identifier580.Varint) {				
+        				        if (wireType == WireType.Varint) {				
         				            identifier60 = reader.ReadInt32();
         				        } else {
-                                    throw new identifier595.identifier596(1, "ErrorCode");
+                                    throw new MpbException.WrongWireTypeException(1, "ErrorCode");
                                 }
                             break;
         				    case 2:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier61 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(2, "Message");
+                                    throw new MpbException.WrongWireTypeException(2, "Message");
                                 }
                             break;
         				    case 3:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier62 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(3, "UsernameError");
+                                    throw new MpbException.WrongWireTypeException(3, "UsernameError");
                                 }
                             break;
         				    case 4:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier63 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(4, "PasswordError");
+                                    throw new MpbException.WrongWireTypeException(4, "PasswordError");
                                 }
                             break;
         				    case 5:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier64 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(5, "EmailError");
+                                    throw new MpbException.WrongWireTypeException(5, "EmailError");
                                 }
                             break;
         				    case 6:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier65 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(6, "CaptchaError");
+                                    throw new MpbException.WrongWireTypeException(6, "CaptchaError");
                                 }
                             break;
         				    default:				
@@ -609,22 +609,22 @@ namespace PlayerIOClient.Internal
         		
         		int num = 0;
         		if (identifier60 != 0) {
-        			num += identifier601.GetTagSize(1)+ identifier601.GetInt32Size(identifier60);
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(identifier60);
         		} 
         		if (identifier61 != null) {
-        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier61);
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier61);
         		} 
         		if (identifier62 != null) {
-        			num += identifier601.GetTagSize(3)+ identifier601.GetStringSize(identifier62);
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(identifier62);
         		} 
         		if (identifier63 != null) {
-        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier63);
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier63);
         		} 
         		if (identifier64 != null) {
-        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier64);
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier64);
         		} 
         		if (identifier65 != null) {
-        			num += identifier601.GetTagSize(6)+ identifier601.GetStringSize(identifier65);
+        			num += MpbOutput.GetTagSize(6)+ MpbOutput.GetStringSize(identifier65);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -638,7 +638,7 @@ namespace PlayerIOClient.Internal
         /// Connect request: game id, connection id, user id, auth and partner id in fields 1 to 5;
         /// a null string is never sent.
         /// </summary>
-        public class identifier6 : identifier576
+        public class identifier6 : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -681,70 +681,70 @@ namespace PlayerIOClient.Internal
             	set { partnerId = value; }
             }
         	
-            public  void Serialize(identifier602 writer, object sizeCacheId) {
+            public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
         	    if (identifier7 != null) {
-        		    writer.WriteTag(1, identifier580.LengthDelimited);		
+        		    writer.WriteTag(1, WireType.LengthDelimited);		
         		    writer.WriteString(identifier7);
         	    }
         	    if (identifier8 != null) {
-        		    writer.WriteTag(2, identifier580.LengthDelimited);		
+        		    writer.WriteTag(2, WireType.LengthDelimited);		
         		    writer.WriteString(identifier8);
         	    }
         	    if (identifier9 != null) {
-        		    writer.WriteTag(3, identifier580.LengthDelimited);		
+        		    writer.WriteTag(3, WireType.LengthDelimited);		
         		    writer.WriteString(identifier9);
         	    }
         	    if (identifier10 != null) {
-        		    writer.WriteTag(4, identifier580.LengthDelimited);		
+        		    writer.WriteTag(4, WireType.LengthDelimited);		
         		    writer.WriteString(identifier10);
         	    }		
         	    if (identifier11 != null) {
-        		    writer.WriteTag(5, identifier580.LengthDelimited);		
+        		    writer.WriteTag(5, WireType.LengthDelimited);		
         		    writer.WriteString(identifier11);
         	    }
         	
             }
         	
-            public void Deserialize(identifier600 reader) {
+            public void Deserialize(MpbInput reader) {
         		
         		    int num;
-        		    identifier580 wireType;
+        		    WireType wireType;
         		    while (reader.ReadHeader(out num, out wireType)) {
         			    switch (num) {
         				    case 1:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier7 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(1, "GameId");
+                                    throw new MpbException.WrongWireTypeException(1, "GameId");
                                 }
                             break;
         				    case 2:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier8 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(2, "ConnectionId");
+                                    throw new MpbException.WrongWireTypeException(2, "ConnectionId");
                                 }
                             break;
         				    case 3:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier9 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(3, "UserId");
+                                    throw new MpbException.WrongWireTypeException(3, "UserId");
                                 }
                             break;
         				    case 4:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier10 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(4, "Auth");
+                                    throw new MpbException.WrongWireTypeException(4, "Auth");
                                 }
                             break;
         				    case 5:				
-        				        if (wireType == identifier580.LengthDelimited) {				
+        				        if (wireType == WireType.LengthDelimited) {				
         				            identifier11 = reader.ReadString();
         				        } else {
-                                    throw new identifier595.identifier596(5, "PartnerId");
+                                    throw new MpbException.WrongWireTypeException(5, "PartnerId");
                                 }
                             break;
         				    default:				
@@ -763,19 +763,19 @@ namespace PlayerIOClient.Internal
         		
         		int num = 0;
         		if (identifier7 != null) {
-        			num += identifier601.GetTagSize(1)+ identifier601.GetStringSize(identifier7);
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(identifier7);
         		} 
         		if (identifier8 != null) {
-        			num += identifier601.GetTagSize(2)+ identifier601.GetStringSize(identifier8);
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier8);
         		} 
         		if (identifier9 != null) {
-        			num += identifier601.GetTagSize(3)+ identifier601.GetStringSize(identifier9);
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(identifier9);
         		} 
         		if (identifier10 != null) {
-        			num += identifier601.GetTagSize(4)+ identifier601.GetStringSize(identifier10);
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier10);
         		} 
         		if (identifier11 != null) {
-        			num += identifier601.GetTagSize(5)+ identifier601.GetStringSize(identifier11);
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier11);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
