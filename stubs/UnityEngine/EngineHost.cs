@@ -122,6 +122,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// Sets a serialized field, public or not, as loading a scene's saved data does.
+		/// </summary>
+		public static void SetSerialized(Object target, string field, object value)
+		{
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		}
+
+		/// <summary>
 		/// Destroys every object and forgets all time, as loading an empty scene in a new player.
 		/// </summary>
 		public static void Reset()

@@ -8,8 +8,17 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		private string objectName;
 		internal bool destroyed;
+
+		/// <summary>
+		/// A component's name is its GameObject's, as in Unity.
+		/// </summary>
+		public string name
+		{
+			get { return this is Component c ? c.gameObject.name : this.objectName; }
+			set { this.objectName = value; }
+		}
 
 		/// <summary>
 		/// As in Unity, a destroyed object compares equal to null.
@@ -67,6 +76,11 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return (Transform)this.components[0]; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
 		}
 
 		public bool activeSelf

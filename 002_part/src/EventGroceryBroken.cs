@@ -1,0 +1,9 @@
+public class EventGroceryBroken : EventBase
+{
+	public GroceryData groceryData;
+
+	public EventGroceryBroken(GroceryData groceryData) : base(EventKind.EventGroceryBroken, groceryData)
+	{
+		this.groceryData = groceryData;
+	}
+}

@@ -1,0 +1,5 @@
+public enum GroceryState
+{
+	ACTIVE,
+	SLEEP
+}

@@ -1,0 +1,5 @@
+public enum HVBuildAdvertising
+{
+	None,
+	Chartboost
+}

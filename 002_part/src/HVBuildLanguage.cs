@@ -1,0 +1,5 @@
+public enum HVBuildLanguage
+{
+	Default,
+	Chinese
+}

@@ -1,0 +1,8 @@
+public enum HVBuildTarget
+{
+	iOS,
+	iOSUniversal,
+	Android,
+	Amazon,
+	SkyNet
+}

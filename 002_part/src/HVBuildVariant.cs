@@ -1,0 +1,5 @@
+public enum HVBuildVariant
+{
+	Full,
+	Lite
+}
