@@ -16,8 +16,11 @@ public static class Program
 				return Connect(args);
 			case "bag":
 				return Bagging();
+			case "ads":
+				return AdsAndPurchases(args);
 			default:
-				Console.Error.WriteLine("usage: Example connect <gameId> <connectionId> <userId> | bag");
+				Console.Error.WriteLine("usage: Example connect <gameId> <connectionId> <userId> | bag"
+					+ " | ads [target] [variant] [language] [advertising] [product] [--no-fill <location>]");
 				return 2;
 		}
 	}
@@ -132,6 +135,57 @@ public static class Program
 			}
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Jobs 9 to 12: one start of the build named on the command line, four levels, two trips to
+	/// the background and a purchase.
+	/// </summary>
+	private static int AdsAndPurchases(string[] args)
+	{
+		BuildSettings.BuildTarget = Arg(args, 1, HVBuildTarget.Android);
+		BuildSettings.BuildVariant = Arg(args, 2, HVBuildVariant.Lite);
+		BuildSettings.BuildLanguage = Arg(args, 3, HVBuildLanguage.Default);
+		BuildSettings.BuildAdvertising = Arg(args, 4, HVBuildAdvertising.Chartboost);
+		IAPProduct product = Arg(args, 5, IAPProduct.GameUnlock);
+		int noFill = Array.IndexOf(args, "--no-fill");
+		if (noFill > 0)
+		{
+			ChartBoostBinding.noFill.Add(args[noFill + 1]);
+		}
+		Scene.Managers();
+		Console.WriteLine("Start " + Managers.Profile.Analytics_BootCount() + " of the " + BuildSettings.BuildTarget + " " + BuildSettings.BuildVariant + " "
+			+ BuildSettings.BuildLanguage + " " + BuildSettings.BuildAdvertising + " build, store " + Managers.Money.GetType().Name);
+		ChartBoostControl ads = new GameObject("ChartBoostControl").AddComponent<ChartBoostControl>();
+		EngineHost.RunSeconds(2.0f);
+
+		for (int level = 1; level <= 4; level++)
+		{
+			int number = level;
+			ads.OnCompletingGameLevel();
+			ads.OnLeavingGameLevel(() => Console.WriteLine("Level " + number + " left: the game goes on at frame " + Time.frameCount));
+			EngineHost.RunSeconds(0.2f);
+		}
+		for (int trip = 1; trip <= 2; trip++)
+		{
+			Console.WriteLine("To the background and back (" + trip + "):");
+			EngineHost.SendMessage("OnApplicationPause", true);
+			EngineHost.SendMessage("OnApplicationPause", false);
+			EngineHost.RunSeconds(0.2f);
+		}
+
+		string result = null;
+		Managers.Money.PurchaseSucceeded += bought => result = "succeeded for " + bought;
+		Managers.Money.PurchaseFailed += failed => result = "failed for " + failed;
+		Managers.Money.Purchase(product);
+		EngineHost.RunSeconds(0.2f);
+		Console.WriteLine("Purchase of " + product + " " + (result ?? "gave no answer") + "; game unlocked: " + Managers.Profile.IAP_GameUnlock_Unlocked_Get());
+		return 0;
+	}
+
+	private static T Arg<T>(string[] args, int index, T fallback) where T : struct
+	{
+		return args.Length > index && !args[index].StartsWith("--") ? Enum.Parse<T>(args[index], true) : fallback;
 	}
 
 	private static void PrintBag(Bag bag)

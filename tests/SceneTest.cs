@@ -29,7 +29,7 @@ public abstract class SceneTest : IDisposable
 		}
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		foreach (EventKind kind in Enum.GetValues(typeof(EventKind)))
 		{

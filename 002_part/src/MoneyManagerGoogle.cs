@@ -64,11 +64,29 @@ public class MoneyManagerGoogle : IMoneyManager
         amazonManager.AddComponent<GoogleIABManager>();
 
         productList = new MoneyManagerProductList(this.products);
+
+        GoogleIABManager.billingSupportedEvent += this.OnBillingSupported;
+        GoogleIABManager.billingNotSupportedEvent += this.OnBillingNotSupported;
+        GoogleIABManager.queryInventorySucceededEvent += this.OnQueryInventorySucceeded;
+        GoogleIABManager.queryInventoryFailedEvent += this.OnQueryInventoryFailed;
+        GoogleIABManager.purchaseSucceededEvent += this.OnPurchaseSucceeded;
+        GoogleIABManager.purchaseFailedEvent += this.OnPurchaseFailed;
+        GoogleIABManager.consumePurchaseSucceededEvent += this.OnConsumePurchaseSucceeded;
+        GoogleIABManager.consumePurchaseFailedEvent += this.OnConsumePurchaseFailed;
+
+        GoogleIAB.init(BuildSettings.BuildVariant == HVBuildVariant.Lite ? BAGIT_LITE_BILLING_PUBLIC_KEY : BAGIT_BILLING_PUBLIC_KEY);
     }
 
     public void Dispose()
     {
-
+        GoogleIABManager.billingSupportedEvent -= this.OnBillingSupported;
+        GoogleIABManager.billingNotSupportedEvent -= this.OnBillingNotSupported;
+        GoogleIABManager.queryInventorySucceededEvent -= this.OnQueryInventorySucceeded;
+        GoogleIABManager.queryInventoryFailedEvent -= this.OnQueryInventoryFailed;
+        GoogleIABManager.purchaseSucceededEvent -= this.OnPurchaseSucceeded;
+        GoogleIABManager.purchaseFailedEvent -= this.OnPurchaseFailed;
+        GoogleIABManager.consumePurchaseSucceededEvent -= this.OnConsumePurchaseSucceeded;
+        GoogleIABManager.consumePurchaseFailedEvent -= this.OnConsumePurchaseFailed;
     }
 
     public bool IsInitialized()
@@ -99,6 +117,7 @@ public class MoneyManagerGoogle : IMoneyManager
         }
 
         this.tryingToPurchaseProduct = product;
+        GoogleIAB.purchaseProduct(productId);
     }
 
     public void RestorePurchases()
@@ -114,6 +133,7 @@ public class MoneyManagerGoogle : IMoneyManager
     private void OnBillingSupported()
     {
         UnityEngine.Debug.Log("IABAndroid: Billing is supported!");
+        GoogleIAB.queryInventory(productList.GetProductIds().ToArray());
     }
 
     private void OnBillingNotSupported(string error)
@@ -156,6 +176,10 @@ public class MoneyManagerGoogle : IMoneyManager
                 {
                     PurchaseSucceeded(product);
                 }
+            }
+            else
+            {
+                GoogleIAB.consumeProduct(purchase.productId);
             }
         }
     }

@@ -12,6 +12,15 @@ public class ChartBoostManager : StandInManager<ChartBoostManager>
 	public static Action<string> didDismissInterstitialEvent;
 	public static Action<string> didCloseInterstitialEvent;
 	public static Action<string> didClickInterstitialEvent;
+
+	/// <summary>
+	/// The plugin's state ends with its manager; the next start of the game begins afresh.
+	/// </summary>
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		ChartBoostBinding.Reset();
+	}
 }
 
 public static class ChartBoostBinding
@@ -27,6 +36,12 @@ public static class ChartBoostBinding
 	/// The app id of the last init, null before it.
 	/// </summary>
 	public static string appId { get; private set; }
+
+	internal static void Reset()
+	{
+		cached.Clear();
+		appId = null;
+	}
 
 	public static void init(string id, string signature)
 	{

@@ -3,6 +3,7 @@
 // test marked its sku paid; an owned sku can be consumed. Callbacks arrive on a later frame.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class GooglePurchase
 {
@@ -47,6 +48,7 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
+		Debug.Log("Google IAB: inventory of " + string.Join(",", skus));
 		List<GooglePurchase> purchases = new List<GooglePurchase>();
 		List<GoogleSkuInfo> forSale = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
@@ -68,7 +70,9 @@ public static class GoogleIAB
 
 	public static void purchaseProduct(string sku)
 	{
-		if (BillingStandIn.Pay(sku))
+		bool paid = BillingStandIn.Pay(sku);
+		Debug.Log("Google IAB: purchase of " + sku + (paid ? " paid" : " not paid"));
+		if (paid)
 		{
 			owned.Add(sku);
 			GoogleIABManager.Post(() => GoogleIABManager.Raise(GoogleIABManager.purchaseSucceededEvent, new GooglePurchase { productId = sku }));

@@ -35,7 +35,7 @@ public class StandInManager<T> : MonoBehaviour where T : StandInManager<T>
 		}
 	}
 
-	private void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		pending.Clear();
 	}

@@ -3,6 +3,7 @@
 // a restore finds nothing. Callbacks arrive on a later frame.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class StoreKitProduct
 {
@@ -37,6 +38,7 @@ public static class StoreKitBinding
 
 	public static void requestProductData(string[] productIds)
 	{
+		Debug.Log("StoreKit: products " + string.Join(",", productIds));
 		List<StoreKitProduct> products = new List<StoreKitProduct>();
 		foreach (string id in productIds)
 		{
@@ -52,7 +54,9 @@ public static class StoreKitBinding
 
 	public static void purchaseProduct(string productId, int quantity)
 	{
-		if (BillingStandIn.Pay(productId))
+		bool paid = BillingStandIn.Pay(productId);
+		Debug.Log("StoreKit: purchase of " + productId + (paid ? " paid" : " not paid"));
+		if (paid)
 		{
 			StoreKitTransaction transaction = new StoreKitTransaction { productIdentifier = productId, quantity = quantity };
 			saved.Add(transaction);
