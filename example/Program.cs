@@ -88,7 +88,6 @@ public static class Program
 		{
 			Console.WriteLine("  " + grocery.name + " face: " + (grocery.groceryAnim.face.HasValue ? grocery.groceryAnim.face.ToString() : "none"));
 		}
-		held.groceryData.x = 1;
 		EventManager.FireEvent(new EventGroceryAdded(held.groceryData));
 		PrintBag(bag);
 

@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic = true;
+		public bool isKinematic;
 		public float mass = 1;
 		public Vector3 velocity;
 

@@ -364,7 +364,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static Object Clone(Object original)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject source = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyHierarchy(source, map);
 			copy.name = source.name + "(Clone)";
@@ -392,7 +392,7 @@ namespace UnityEngine
 					Enable(mb);
 				}
 			}
-			return (Object)map[original];
+			return copy;
 		}
 
 		private static GameObject CopyHierarchy(GameObject source, Dictionary<object, object> map)
@@ -501,7 +501,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && Serializable(f.FieldType))
 					{
 						fields.Add(f);
 					}

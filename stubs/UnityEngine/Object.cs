@@ -61,10 +61,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		private bool active = true;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -233,11 +229,6 @@ namespace UnityEngine
 		{
 			get { return this.parentTransform == null ? this.localPosition : this.parentTransform.position + this.localPosition; }
 			set { this.localPosition = this.parentTransform == null ? value : value - this.parentTransform.position; }
-		}
-
-		public int childCount
-		{
-			get { return this.children.Count; }
 		}
 
 		public IEnumerator GetEnumerator()
