@@ -83,6 +83,12 @@ public class PlayerIOClientTests : IDisposable
 	{
 		PlayerIOError error = Assert.IsType<PlayerIOError>(Connect(FreePort(), "g"));
 		Assert.StartsWith("GeneralError; ", error.Message);
+
+		// A call whose failures are registration errors gets one, not null.
+		object result = null;
+		PlayerIO.GetChannel().Call<identifier5.identifier6, identifier5.identifier12, PlayerIORegistrationError>(10, new identifier5.identifier6(), null, e => result = e ?? (object)"null");
+		Assert.True(EngineHost.RunUntil(() => result != null, 20000));
+		Assert.StartsWith("GeneralError; ", Assert.IsType<PlayerIORegistrationError>(result).Message);
 	}
 
 	[Fact]

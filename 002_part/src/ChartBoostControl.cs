@@ -36,6 +36,7 @@ public class ChartBoostControl : MonoBehaviour
 	bool isLevelFinished;
 	int levelFinishCount;
 	bool isResumedFromChartBoost;  
+	string shownLocation;
 	bool receivedCrossPromoResponse;
 	bool wasCrossPromoDisplayed;
 	GameObject chartboostGO;
@@ -175,6 +176,7 @@ public class ChartBoostControl : MonoBehaviour
 	{
 		// Close, dismiss and click all end here, so any of them resumes the game.
 		Debug.Log("CHARTBOOST: OnFinishInterstitial: " + location);
+		shownLocation = null;
 		
 		if (cacheState.ContainsKey(location))
 		{
@@ -200,6 +202,13 @@ public class ChartBoostControl : MonoBehaviour
 	void OnFailToLoadInterstitial(string location)
 	{
 		Debug.Log("CHARTBOOST: OnFailToLoadInterstitial: " + location);
+
+		if (IsCampaignLocation(location, shownLocation))
+		{
+			// The ad that was to be shown never came, so no resume follows from it.
+			isResumedFromChartBoost = false;
+			shownLocation = null;
+		}
 
 		if (cacheState.ContainsKey(location))
 		{
@@ -347,6 +356,7 @@ public class ChartBoostControl : MonoBehaviour
 			// Set before showing so the resume that follows the ad does not trigger another
 			// startup ad.
 			isResumedFromChartBoost = true;
+			shownLocation = location;
 			ChartBoostBinding.showInterstitial(location);
 		}
 		// Preload the next interstitial.

@@ -17,8 +17,12 @@ namespace PlayerIOClient.Internal {
             // Runs before any map lookup, so every path is rejected unless it starts with '/'. The
             // path is later appended directly after the game id or base URL.
             validatePath(path);
-            UrlMap map;
-            if (urlMaps != null && urlMaps.TryGetValue(gameId, out map))
+            UrlMap map = null;
+            lock (typeof(GameFS))
+            {
+                if (urlMaps != null) urlMaps.TryGetValue(gameId, out map);
+            }
+            if (map != null)
             {
                 return map.GetUrl(path, secure);
             }
@@ -35,8 +39,7 @@ namespace PlayerIOClient.Internal {
 
         internal static void SetMap(string gameId, string map)
         {
-            // Shared across all instances, so writes are serialized. Readers in GetUrl do not take
-            // this lock.
+            // Shared across all instances, so writes and the reads in GetUrl are serialized.
             lock (typeof(GameFS))
             {
                 if (urlMaps == null) urlMaps = new Dictionary<string, UrlMap>();

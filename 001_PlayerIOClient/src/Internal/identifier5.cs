@@ -60,6 +60,19 @@ namespace PlayerIOClient.Internal
         }
 
         /// <summary>
+        /// A failure that came without an error reply, as GeneralError in the type the error
+        /// callback takes; a registration error then carries no field messages.
+        /// </summary>
+        public static E GetGeneralError<E>(string message) where E : Exception
+        {
+            if (typeof(E) == typeof(PlayerIORegistrationError))
+            {
+                return new PlayerIORegistrationError(ErrorCode.GeneralError, message, null, null, null, null) as E;
+            }
+            return new PlayerIOError(ErrorCode.GeneralError, message) as E;
+        }
+
+        /// <summary>
         /// Reply to a connect request: the session token, the user id, a branding flag, a redirect
         /// map and a partner id, in fields 1 to 5.
         /// </summary>
@@ -413,9 +426,7 @@ namespace PlayerIOClient.Internal
                     {
                         if (error != null)
                         {
-                            // The cast yields null when E is not PlayerIOError, so such a callback
-                            // receives null instead of an exception.
-                            error(new PlayerIOError(ErrorCode.GeneralError, www.error) as E);
+                            error(GetGeneralError<E>(www.error));
                         }
                         else
                         {
@@ -430,7 +441,12 @@ namespace PlayerIOClient.Internal
                 catch (Exception e)
                 {
                     UnityEngine.Debug.LogError(e.ToString());
-
+                    // A reply that can't be read, or a callback that throws, is reported to the
+                    // error callback too.
+                    if (error != null)
+                    {
+                        error(GetGeneralError<E>(e.Message));
+                    }
                 }
             }
 
