@@ -86,7 +86,7 @@ public class PlayerIOClientTests : IDisposable
 
 		// A call whose failures are registration errors gets one, not null.
 		object result = null;
-		PlayerIO.GetChannel().Call<identifier5.identifier6, identifier5.identifier12, PlayerIORegistrationError>(10, new identifier5.identifier6(), null, e => result = e ?? (object)"null");
+		PlayerIO.GetChannel().Call<PlayerIOChannel.ConnectArgs, PlayerIOChannel.ConnectOutput, PlayerIORegistrationError>(10, new PlayerIOChannel.ConnectArgs(), null, e => result = e ?? (object)"null");
 		Assert.True(EngineHost.RunUntil(() => result != null, 20000));
 		Assert.StartsWith("GeneralError; ", Assert.IsType<PlayerIORegistrationError>(result).Message);
 	}
@@ -111,7 +111,7 @@ public class PlayerIOClientTests : IDisposable
 	[Fact]
 	public void TheCodecSkipsUnknownFieldsAndRefusesAWrongWireType()
 	{
-		identifier5.identifier18 error = new identifier5.identifier18 { identifier19 = 7, identifier20 = "text" };
+		PlayerIOChannel.ErrorMessage error = new PlayerIOChannel.ErrorMessage { ErrorCode = 7, Message = "text" };
 		byte[] known = MpbSerializer.Serialize(error);
 		// Field 9, a varint 150, then the known fields.
 		byte[] withUnknown = new byte[known.Length + 3];
@@ -119,12 +119,12 @@ public class PlayerIOClientTests : IDisposable
 		withUnknown[1] = 0x96;
 		withUnknown[2] = 0x01;
 		known.CopyTo(withUnknown, 3);
-		identifier5.identifier18 read = MpbSerializer.Deserialize<identifier5.identifier18>(new MemoryStream(withUnknown));
-		Assert.Equal(7, read.identifier19);
-		Assert.Equal("text", read.identifier20);
+		PlayerIOChannel.ErrorMessage read = MpbSerializer.Deserialize<PlayerIOChannel.ErrorMessage>(new MemoryStream(withUnknown));
+		Assert.Equal(7, read.ErrorCode);
+		Assert.Equal("text", read.Message);
 
 		// Field 1 (the code) sent as a string.
 		byte[] wrong = { 1 << 3 | 2, 1, (byte)'x' };
-		Assert.Throws<MpbException.WrongWireTypeException>(() => MpbSerializer.Deserialize<identifier5.identifier18>(new MemoryStream(wrong)));
+		Assert.Throws<MpbException.WrongWireTypeException>(() => MpbSerializer.Deserialize<PlayerIOChannel.ErrorMessage>(new MemoryStream(wrong)));
 	}
 }

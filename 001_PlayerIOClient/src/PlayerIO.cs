@@ -22,13 +22,13 @@ namespace PlayerIOClient
         /// Each call creates a new web channel and throws GeneralError if UnityInit has not
         /// supplied an owner.
         /// </summary>
-        internal static identifier5 GetChannel()
+        internal static PlayerIOChannel GetChannel()
         {
             if (owner == null)
             {
                 throw new PlayerIOError(ErrorCode.GeneralError, "Please call PlayerIO.UnityInit() before attempting to use any of the other methods");
             }
-            return new identifier5.identifier414(System.Environment.GetEnvironmentVariable("PLAYERIO_API") ?? "https://api.playerio.com/api");
+            return new PlayerIOChannel.WebChannel(System.Environment.GetEnvironmentVariable("PLAYERIO_API") ?? "https://api.playerio.com/api");
         }
 		
         /// <summary>
@@ -61,12 +61,12 @@ namespace PlayerIOClient
         {
             // The channel is created before the request, so a missing UnityInit throws here
             // synchronously instead of reaching errorCallback.
-            identifier5 channel = GetChannel();
+            PlayerIOChannel channel = GetChannel();
 	        channel.Connect(gameId, connectionId, userId, auth, partnerId, 
 		        (data) => {
 			        // The same channel goes to the client, which stores the returned token on it
 			        // for later requests.
-			        var c = new ClientImpl(channel, gameId, data.identifier16, data.identifier13, data.identifier14, data.identifier15, data.identifier17);
+			        var c = new ClientImpl(channel, gameId, data.GameFSRedirectMap, data.Token, data.ConnectUserId, data.ShowBranding, data.PartnerId);
 			        // A null successCallback is allowed; the client is still built, so its
 			        // constructor's side effects still happen.
 			        if (successCallback != null)
@@ -80,13 +80,13 @@ namespace PlayerIOClient
 	    /// </summary>
 	    public class ClientImpl : Client
 	    {
-		    private identifier5 channel;
+		    private PlayerIOChannel channel;
 		    private string connectUserId;
 		    private string gameId;
 		    private bool showBranding;
 		    private string partnerId;
 
-		    internal ClientImpl(identifier5 channel, string gameId, string gameFSRedirectMap, string token,
+		    internal ClientImpl(PlayerIOChannel channel, string gameId, string gameFSRedirectMap, string token,
 			    string connectUserId, bool showBranding, string partnerId)
 		    {
 			    // Registers this game's file storage redirect map before any GameFS can be

@@ -3,11 +3,11 @@ namespace PlayerIOClient.Internal {
 	using System.Collections.Generic;
 
 	class GameFS : PlayerIOClient.GameFS {
-        private identifier5 channel;
+        private PlayerIOChannel channel;
         private string gameId;
         private static Dictionary<string, UrlMap> urlMaps;
 
-        public GameFS(identifier5 channel, string gameId) {
+        public GameFS(PlayerIOChannel channel, string gameId) {
             this.channel = channel;
             this.gameId = gameId;
         }

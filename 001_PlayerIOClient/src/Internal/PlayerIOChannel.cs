@@ -14,7 +14,7 @@ namespace PlayerIOClient.Internal
     /// Base of the request transport: the fixed argument and reply messages plus shared helpers for
     /// the calls made over it.
     /// </summary>
-    internal abstract class identifier5
+    internal abstract class PlayerIOChannel
     {
         /// <summary>
         /// Sends the request numbered methodId and later calls success with the parsed reply or
@@ -23,17 +23,17 @@ namespace PlayerIOClient.Internal
         public abstract void Call<A, O, E>(int methodId, A args, Callback<O> success, Callback<E> error) where A : IMpbMessage, new() where O : IMpbMessage, new() where E : Exception;
         public abstract void SetToken(string token);
 
-        protected identifier5()
+        protected PlayerIOChannel()
         {
         }		
 
-        public void Connect(string gameId, string connectionId, string userId, string auth, string partnerId, Callback<identifier12> onSuccess, Callback<PlayerIOError> onError)
+        public void Connect(string gameId, string connectionId, string userId, string auth, string partnerId, Callback<ConnectOutput> onSuccess, Callback<PlayerIOError> onError)
         {
 		    // Method id 10 names the connect operation in the request path; the five strings go
 		    // into fields 1 to 5 of the request message.
-		    Call(10, new identifier6 {
-                identifier7 = gameId, identifier8 = connectionId, identifier9 = userId, identifier10 = auth, identifier11 = partnerId
-            }, onSuccess == null ? null : new Callback<identifier12>(delegate(identifier12 returnValue) {				
+		    Call(10, new ConnectArgs {
+                GameId = gameId, ConnectionId = connectionId, UserId = userId, Auth = auth, PartnerId = partnerId
+            }, onSuccess == null ? null : new Callback<ConnectOutput>(delegate(ConnectOutput returnValue) {				
                 onSuccess(returnValue);
             }), onError);
         }
@@ -46,13 +46,13 @@ namespace PlayerIOClient.Internal
         {		
             if (typeof(E) == typeof(PlayerIOError))
         	{
-                identifier18 e = MpbSerializer.Deserialize<identifier18>(errorStream);
-            	return new PlayerIOError((ErrorCode)e.identifier19, e.identifier20) as E;
+                ErrorMessage e = MpbSerializer.Deserialize<ErrorMessage>(errorStream);
+            	return new PlayerIOError((ErrorCode)e.ErrorCode, e.Message) as E;
         	}					
             if (typeof(E) == typeof(PlayerIORegistrationError))
             {
-                identifier59 e = MpbSerializer.Deserialize<identifier59>(errorStream);
-                return new PlayerIORegistrationError((ErrorCode)e.identifier60, e.identifier61, e.identifier62, e.identifier63, e.identifier64, e.identifier65) as E;
+                RegistrationErrorMessage e = MpbSerializer.Deserialize<RegistrationErrorMessage>(errorStream);
+                return new PlayerIORegistrationError((ErrorCode)e.ErrorCode, e.Message, e.UsernameError, e.PasswordError, e.EmailError, e.CaptchaError) as E;
             }					
         	// For any other exception type the as-cast returns null unless E is Exception itself,
         	// so the caller may receive null.
@@ -76,7 +76,7 @@ namespace PlayerIOClient.Internal
         /// Reply to a connect request: the session token, the user id, a branding flag, a redirect
         /// map and a partner id, in fields 1 to 5.
         /// </summary>
-        public class identifier12 : IMpbMessage
+        public class ConnectOutput : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -89,32 +89,32 @@ namespace PlayerIOClient.Internal
             private string gameFSRedirectMap;
             private string partnerId;
         	
-            public identifier12()
+            public ConnectOutput()
             {
             }
 		
         	
-            public string identifier13 { 
+            public string Token { 
             	get { return token; }
             	set { token = value; }
             }
             
-            public string identifier14 { 
+            public string ConnectUserId { 
             	get { return userId; }
             	set { userId = value; }
             }
             
-            public bool identifier15 { 
+            public bool ShowBranding { 
             	get { return showBranding; }
             	set { showBranding = value; }
             }
             
-            public string identifier16 { 
+            public string GameFSRedirectMap { 
             	get { return gameFSRedirectMap; }
             	set { gameFSRedirectMap = value; }
             }
             
-            public string identifier17 { 
+            public string PartnerId { 
             	get { return partnerId; }
             	set { partnerId = value; }
             }
@@ -125,25 +125,25 @@ namespace PlayerIOClient.Internal
             /// </summary>
             public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
-        	    if (identifier13 != null) {
+        	    if (Token != null) {
         		    writer.WriteTag(1, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier13);
+        		    writer.WriteString(Token);
         	    }
-        	    if (identifier14 != null) {
+        	    if (ConnectUserId != null) {
         		    writer.WriteTag(2, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier14);
+        		    writer.WriteString(ConnectUserId);
         	    }
-        	    if (identifier15 != false) {
+        	    if (ShowBranding != false) {
         		    writer.WriteTag(3, WireType.Varint);		
-        		    writer.WriteBool(identifier15);
+        		    writer.WriteBool(ShowBranding);
         	    }
-        	    if (identifier16 != null) {
+        	    if (GameFSRedirectMap != null) {
         		    writer.WriteTag(4, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier16);
+        		    writer.WriteString(GameFSRedirectMap);
         	    }		
-        	    if (identifier17 != null) {
+        	    if (PartnerId != null) {
         		    writer.WriteTag(5, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier17);
+        		    writer.WriteString(PartnerId);
         	    }
         	
             }
@@ -160,35 +160,35 @@ namespace PlayerIOClient.Internal
         			    switch (num) {
         				    case 1:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier13 = reader.ReadString();
+        				            Token = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(1, "Token");
                                 }
                             break;
         				    case 2:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier14 = reader.ReadString();
+        				            ConnectUserId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(2, "UserId");
                                 }
                             break;
         				    case 3:				
         				        if (wireType == WireType.Varint) {				
-        				            identifier15 = reader.ReadBool();
+        				            ShowBranding = reader.ReadBool();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(3, "ShowBranding");
                                 }
                             break;
         				    case 4:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier16 = reader.ReadString();
+        				            GameFSRedirectMap = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(4, "GameFSRedirectMap");
                                 }
                             break;
         				    case 5:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier17 = reader.ReadString();
+        				            PartnerId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(5, "PartnerId");
                                 }
@@ -213,23 +213,23 @@ namespace PlayerIOClient.Internal
         		}
         		
         		int num = 0;
-        		if (identifier13 != null) {
-        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(identifier13);
+        		if (Token != null) {
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(Token);
         		} 
-        		if (identifier14 != null) {
-        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier14);
+        		if (ConnectUserId != null) {
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(ConnectUserId);
         		} 
-        		if (identifier15 != false) {
+        		if (ShowBranding != false) {
         			// For example, a token of 3 ASCII characters costs a one-byte tag plus one
         			// length byte plus 3 bytes, 5 bytes in all, if GetStringSize counts the length
         			// prefix.
-        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetBoolSize(identifier15);
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetBoolSize(ShowBranding);
         		} 
-        		if (identifier16 != null) {
-        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier16);
+        		if (GameFSRedirectMap != null) {
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(GameFSRedirectMap);
         		} 
-        		if (identifier17 != null) {
-        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier17);
+        		if (PartnerId != null) {
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(PartnerId);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -243,7 +243,7 @@ namespace PlayerIOClient.Internal
         /// General error reply: a numeric code in field 1 and a text in field 2. A code of 0 is
         /// never written and reads back as the default 0.
         /// </summary>
-        public class identifier18 : IMpbMessage
+        public class ErrorMessage : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -253,30 +253,30 @@ namespace PlayerIOClient.Internal
             private int errorCode;
             private string message;
         	
-            public identifier18()
+            public ErrorMessage()
             {
             }
 		
         	
-            public int identifier19 { 
+            public int ErrorCode { 
             	get { return errorCode; }
             	set { errorCode = value; }
             }
             
-            public string identifier20 { 
+            public string Message { 
             	get { return message; }
             	set { message = value; }
             }
         	
             public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
-        	    if (identifier19 != 0) {
+        	    if (ErrorCode != 0) {
         		    writer.WriteTag(1, WireType.Varint);		
-        		    writer.WriteInt32(identifier19);
+        		    writer.WriteInt32(ErrorCode);
         	    }
-        	    if (identifier20 != null) {
+        	    if (Message != null) {
         		    writer.WriteTag(2, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier20);
+        		    writer.WriteString(Message);
         	    }
         	
             }
@@ -289,14 +289,14 @@ namespace PlayerIOClient.Internal
         			    switch (num) {
         				    case 1:				
         				        if (wireType == WireType.Varint) {				
-        				            identifier19 = reader.ReadInt32();
+        				            ErrorCode = reader.ReadInt32();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(1, "ErrorCode");
                                 }
                             break;
         				    case 2:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier20 = reader.ReadString();
+        				            Message = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(2, "Message");
                                 }
@@ -316,11 +316,11 @@ namespace PlayerIOClient.Internal
         		}
         		
         		int num = 0;
-        		if (identifier19 != 0) {
-        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(identifier19);
+        		if (ErrorCode != 0) {
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(ErrorCode);
         		} 
-        		if (identifier20 != null) {
-        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier20);
+        		if (Message != null) {
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(Message);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -334,14 +334,14 @@ namespace PlayerIOClient.Internal
         /// Transport that posts every request over HTTP to endpointUrl and keeps the session token
         /// between calls.
         /// </summary>
-        public class identifier414 : identifier5
+        public class WebChannel : PlayerIOChannel
         {
 
             string endpointUrl;
 
             Hashtable headers;
 
-            public identifier414(string endpointUrl)
+            public WebChannel(string endpointUrl)
             {
                 this.endpointUrl = endpointUrl;
             }
@@ -483,7 +483,7 @@ namespace PlayerIOClient.Internal
         /// Registration error reply: code and message as in the general error, plus separate
         /// messages for username, password, email and captcha in fields 3 to 6.
         /// </summary>
-        public class identifier59 : IMpbMessage
+        public class RegistrationErrorMessage : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -497,66 +497,66 @@ namespace PlayerIOClient.Internal
             private string emailError;
             private string captchaError;
         	
-            public identifier59()
+            public RegistrationErrorMessage()
             {
             }
 		
         	
-            public int identifier60 { 
+            public int ErrorCode { 
             	get { return errorCode; }
             	set { errorCode = value; }
             }
             
-            public string identifier61 { 
+            public string Message { 
             	get { return message; }
             	set { message = value; }
             }
             
-            public string identifier62 { 
+            public string UsernameError { 
             	get { return usernameError; }
             	set { usernameError = value; }
             }
             
-            public string identifier63 { 
+            public string PasswordError { 
             	get { return passwordError; }
             	set { passwordError = value; }
             }
             
-            public string identifier64 { 
+            public string EmailError { 
             	get { return emailError; }
             	set { emailError = value; }
             }
             
-            public string identifier65 { 
+            public string CaptchaError { 
             	get { return captchaError; }
             	set { captchaError = value; }
             }
         	
             public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
-        	    if (identifier60 != 0) {
+        	    if (ErrorCode != 0) {
         		    writer.WriteTag(1, WireType.Varint);		
-        		    writer.WriteInt32(identifier60);
+        		    writer.WriteInt32(ErrorCode);
         	    }
-        	    if (identifier61 != null) {
+        	    if (Message != null) {
         		    writer.WriteTag(2, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier61);
+        		    writer.WriteString(Message);
         	    }
-        	    if (identifier62 != null) {
+        	    if (UsernameError != null) {
         		    writer.WriteTag(3, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier62);
+        		    writer.WriteString(UsernameError);
         	    }		
-        	    if (identifier63 != null) {
+        	    if (PasswordError != null) {
         		    writer.WriteTag(4, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier63);
+        		    writer.WriteString(PasswordError);
         	    }		
-        	    if (identifier64 != null) {
+        	    if (EmailError != null) {
         		    writer.WriteTag(5, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier64);
+        		    writer.WriteString(EmailError);
         	    }		
-        	    if (identifier65 != null) {
+        	    if (CaptchaError != null) {
         		    writer.WriteTag(6, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier65);
+        		    writer.WriteString(CaptchaError);
         	    }
         	
             }
@@ -569,42 +569,42 @@ namespace PlayerIOClient.Internal
         			    switch (num) {
         				    case 1:				
         				        if (wireType == WireType.Varint) {				
-        				            identifier60 = reader.ReadInt32();
+        				            ErrorCode = reader.ReadInt32();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(1, "ErrorCode");
                                 }
                             break;
         				    case 2:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier61 = reader.ReadString();
+        				            Message = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(2, "Message");
                                 }
                             break;
         				    case 3:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier62 = reader.ReadString();
+        				            UsernameError = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(3, "UsernameError");
                                 }
                             break;
         				    case 4:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier63 = reader.ReadString();
+        				            PasswordError = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(4, "PasswordError");
                                 }
                             break;
         				    case 5:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier64 = reader.ReadString();
+        				            EmailError = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(5, "EmailError");
                                 }
                             break;
         				    case 6:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier65 = reader.ReadString();
+        				            CaptchaError = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(6, "CaptchaError");
                                 }
@@ -624,23 +624,23 @@ namespace PlayerIOClient.Internal
         		}
         		
         		int num = 0;
-        		if (identifier60 != 0) {
-        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(identifier60);
+        		if (ErrorCode != 0) {
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetInt32Size(ErrorCode);
         		} 
-        		if (identifier61 != null) {
-        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier61);
+        		if (Message != null) {
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(Message);
         		} 
-        		if (identifier62 != null) {
-        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(identifier62);
+        		if (UsernameError != null) {
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(UsernameError);
         		} 
-        		if (identifier63 != null) {
-        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier63);
+        		if (PasswordError != null) {
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(PasswordError);
         		} 
-        		if (identifier64 != null) {
-        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier64);
+        		if (EmailError != null) {
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(EmailError);
         		} 
-        		if (identifier65 != null) {
-        			num += MpbOutput.GetTagSize(6)+ MpbOutput.GetStringSize(identifier65);
+        		if (CaptchaError != null) {
+        			num += MpbOutput.GetTagSize(6)+ MpbOutput.GetStringSize(CaptchaError);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
@@ -654,7 +654,7 @@ namespace PlayerIOClient.Internal
         /// Connect request: game id, connection id, user id, auth and partner id in fields 1 to 5;
         /// a null string is never sent.
         /// </summary>
-        public class identifier6 : IMpbMessage
+        public class ConnectArgs : IMpbMessage
         {
         		
         	private object cachedSizeId;
@@ -667,57 +667,57 @@ namespace PlayerIOClient.Internal
             private string auth;
             private string partnerId;
         	
-            public identifier6()
+            public ConnectArgs()
             {
             }
 		
         	
-            public string identifier7 { 
+            public string GameId { 
             	get { return gameId; }
             	set { gameId = value; }
             }
             
-            public string identifier8 { 
+            public string ConnectionId { 
             	get { return connectionId; }
             	set { connectionId = value; }
             }
             
-            public string identifier9 { 
+            public string UserId { 
             	get { return userId; }
             	set { userId = value; }
             }
             
-            public string identifier10 { 
+            public string Auth { 
             	get { return auth; }
             	set { auth = value; }
             }
             
-            public string identifier11 { 
+            public string PartnerId { 
             	get { return partnerId; }
             	set { partnerId = value; }
             }
         	
             public  void Serialize(WriteOnlyMpbOutput writer, object sizeCacheId) {
          
-        	    if (identifier7 != null) {
+        	    if (GameId != null) {
         		    writer.WriteTag(1, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier7);
+        		    writer.WriteString(GameId);
         	    }
-        	    if (identifier8 != null) {
+        	    if (ConnectionId != null) {
         		    writer.WriteTag(2, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier8);
+        		    writer.WriteString(ConnectionId);
         	    }
-        	    if (identifier9 != null) {
+        	    if (UserId != null) {
         		    writer.WriteTag(3, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier9);
+        		    writer.WriteString(UserId);
         	    }
-        	    if (identifier10 != null) {
+        	    if (Auth != null) {
         		    writer.WriteTag(4, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier10);
+        		    writer.WriteString(Auth);
         	    }		
-        	    if (identifier11 != null) {
+        	    if (PartnerId != null) {
         		    writer.WriteTag(5, WireType.LengthDelimited);		
-        		    writer.WriteString(identifier11);
+        		    writer.WriteString(PartnerId);
         	    }
         	
             }
@@ -730,35 +730,35 @@ namespace PlayerIOClient.Internal
         			    switch (num) {
         				    case 1:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier7 = reader.ReadString();
+        				            GameId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(1, "GameId");
                                 }
                             break;
         				    case 2:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier8 = reader.ReadString();
+        				            ConnectionId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(2, "ConnectionId");
                                 }
                             break;
         				    case 3:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier9 = reader.ReadString();
+        				            UserId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(3, "UserId");
                                 }
                             break;
         				    case 4:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier10 = reader.ReadString();
+        				            Auth = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(4, "Auth");
                                 }
                             break;
         				    case 5:				
         				        if (wireType == WireType.LengthDelimited) {				
-        				            identifier11 = reader.ReadString();
+        				            PartnerId = reader.ReadString();
         				        } else {
                                     throw new MpbException.WrongWireTypeException(5, "PartnerId");
                                 }
@@ -778,20 +778,20 @@ namespace PlayerIOClient.Internal
         		}
         		
         		int num = 0;
-        		if (identifier7 != null) {
-        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(identifier7);
+        		if (GameId != null) {
+        			num += MpbOutput.GetTagSize(1)+ MpbOutput.GetStringSize(GameId);
         		} 
-        		if (identifier8 != null) {
-        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(identifier8);
+        		if (ConnectionId != null) {
+        			num += MpbOutput.GetTagSize(2)+ MpbOutput.GetStringSize(ConnectionId);
         		} 
-        		if (identifier9 != null) {
-        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(identifier9);
+        		if (UserId != null) {
+        			num += MpbOutput.GetTagSize(3)+ MpbOutput.GetStringSize(UserId);
         		} 
-        		if (identifier10 != null) {
-        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(identifier10);
+        		if (Auth != null) {
+        			num += MpbOutput.GetTagSize(4)+ MpbOutput.GetStringSize(Auth);
         		} 
-        		if (identifier11 != null) {
-        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(identifier11);
+        		if (PartnerId != null) {
+        			num += MpbOutput.GetTagSize(5)+ MpbOutput.GetStringSize(PartnerId);
         		}			
         		
         		this.cachedSizeId = sizeCacheId;
