@@ -1,4 +1,5 @@
 using System.IO;
+using Google.Protobuf;
 
 namespace PlayerIOClient.Internal.MPB
 {
@@ -8,7 +9,7 @@ namespace PlayerIOClient.Internal.MPB
 		private const uint TagTypeMask = (1U << TagTypeBits) - 1;
 		
 		//Input decoder
-		private readonly StreamMpbInputDecoder input;
+		private readonly CodedInputStream input;
 		
 		//Recursion limit
 		private int recursionDepth = 0;
@@ -20,7 +21,7 @@ namespace PlayerIOClient.Internal.MPB
 		
 		public MpbInput(Stream input)
 		{
-			this.input = StreamMpbInputDecoder.CreateInstance(input);
+			this.input = new CodedInputStream(input, true);
 		}
 		
 		
@@ -49,7 +50,8 @@ namespace PlayerIOClient.Internal.MPB
 		
 		public void Skip(int fieldNumber, WireType wireType)
 		{
-			input.SkipField(WireFormat.MakeTag(fieldNumber, wireType));
+			// Skip always follows the ReadHeader that read this field's tag.
+			input.SkipLastField();
 		}
 		
 		public int ReadInt32()

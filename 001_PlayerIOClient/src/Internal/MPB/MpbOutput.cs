@@ -1,3 +1,5 @@
+using Google.Protobuf;
+
 namespace PlayerIOClient.Internal.MPB
 {
 	internal static class MpbOutput
@@ -7,29 +9,29 @@ namespace PlayerIOClient.Internal.MPB
 		/// </summary>
 		public static int GetTagSize(int fieldNumber)
 		{
-			return StreamMpbOutputEncoder.ComputeTagSize(fieldNumber);
+			return CodedOutputStream.ComputeTagSize(fieldNumber);
 		}
 
 		public static int GetInt32Size(int value)
 		{
-			return StreamMpbOutputEncoder.ComputeInt32SizeNoTag(value);
+			return CodedOutputStream.ComputeInt32Size(value);
 		}
 
 		public static int GetBoolSize(bool value)
 		{
-			return StreamMpbOutputEncoder.ComputeBoolSizeNoTag(value);
+			return CodedOutputStream.ComputeBoolSize(value);
 		}
 		
 		public static int GetStringSize(string value)
 		{
-			return StreamMpbOutputEncoder.ComputeStringSizeNoTag(value);
+			return CodedOutputStream.ComputeStringSize(value);
 		}
 
 	}
 
 	internal class WriteOnlyMpbOutput
 	{
-		private StreamMpbOutputEncoder output;
+		private CodedOutputStream output;
 
 
 		/// <summary>
@@ -38,7 +40,7 @@ namespace PlayerIOClient.Internal.MPB
 		/// </summary>
 		public WriteOnlyMpbOutput(byte[] output)
 		{
-			this.output = StreamMpbOutputEncoder.CreateInstance(output);
+			this.output = new CodedOutputStream(output);
 		}
 
 		public void Flush()
@@ -48,22 +50,22 @@ namespace PlayerIOClient.Internal.MPB
 
 		public void WriteTag(int fieldNumber, WireType type)
 		{
-			output.WriteTag(fieldNumber, type);
+			output.WriteTag(fieldNumber, (WireFormat.WireType)type);
 		}
 
 		public void WriteInt32(int value)
 		{
-			output.WriteInt32NoTag(value);
+			output.WriteInt32(value);
 		}
 
 		public void WriteBool(bool value)
 		{
-			output.WriteBoolNoTag(value);
+			output.WriteBool(value);
 		}
 
 		public void WriteString(string value)
 		{
-			output.WriteStringNoTag(value);
+			output.WriteString(value);
 		}
 	}
 }
