@@ -26,7 +26,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Job 1 and 2: connects through the web API and prints GameFS URLs built from its answer.
+	/// Connects through the web API and prints GameFS URLs built from its answer.
 	/// </summary>
 	private static int Connect(string[] args)
 	{
@@ -52,7 +52,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Jobs 3 to 8: a shift of two bags whose goal groups the banana halves.
+	/// A shift of two bags whose goal groups the banana halves.
 	/// </summary>
 	private static int Bagging()
 	{
@@ -137,7 +137,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Jobs 9 to 12: one start of the build named on the command line, four levels, two trips to
+	/// One start of the build named on the command line, four levels, two trips to
 	/// the background and a purchase.
 	/// </summary>
 	private static int AdsAndPurchases(string[] args)

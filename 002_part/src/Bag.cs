@@ -31,7 +31,7 @@ public class Bag : MonoBehaviour
 	/// -1 means no bagging sound is playing; pause and resume are skipped while it holds that
 	/// value.
 	/// </summary>
-	private int baggingSoundInstance = (int) -1;
+	private int baggingSoundInstance = -1;
 
 	void Awake()
 	{

@@ -59,9 +59,9 @@ public class MoneyManagerGoogle : IMoneyManager
 
     public void Init()
     {
-        GameObject amazonManager = new GameObject("IABAndroidManager");
-        amazonManager.transform.parent = Managers.instance.transform;
-        amazonManager.AddComponent<GoogleIABManager>();
+        GameObject googleManager = new GameObject("IABAndroidManager");
+        googleManager.transform.parent = Managers.instance.transform;
+        googleManager.AddComponent<GoogleIABManager>();
 
         productList = new MoneyManagerProductList(this.products);
 

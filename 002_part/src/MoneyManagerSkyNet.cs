@@ -122,13 +122,13 @@ public class MoneyManagerSkyNet : IMoneyManager
             string[] products = pData.Split(',');
             for (int i = 0; i < products.Length; i++)
             {
-                var evt = productList.ProductFromValue(products[i]);
-                if (evt != IAPProduct.None)
+                var product = productList.ProductFromValue(products[i]);
+                if (product != IAPProduct.None)
                 {
-                    this.purchasedProducts.Add(evt);
+                    this.purchasedProducts.Add(product);
                     if (PurchaseSucceeded != null)
                     {
-                        PurchaseSucceeded(evt);
+                        PurchaseSucceeded(product);
                     }
                 }
             }
